@@ -13,6 +13,7 @@ public class Mob_part_body : MonoBehaviour
     public bool mob_orge_bita;
     public bool mob_orge_warrior;
     public bool mob_orge_shaman;
+    public bool mob_succubus;
     
 	void Start () 
     {
@@ -54,6 +55,10 @@ public class Mob_part_body : MonoBehaviour
         {
             parent.gameObject.GetComponent<Mob_Ogre_Shaman>().Get_Damage_Knife();
         }
+        if (mob_succubus == true && enabled == true)
+        {
+            parent.gameObject.GetComponent<Mob_Succubus>().Get_Damage_Knife();
+        }
     }
 
     public void Damage_Pistoll()
@@ -85,6 +90,10 @@ public class Mob_part_body : MonoBehaviour
         if (mob_orge_shaman == true && enabled == true)
         {
             parent.gameObject.GetComponent<Mob_Ogre_Shaman>().Get_Damage_Pistol();
+        }
+        if (mob_succubus == true && enabled == true)
+        {
+            parent.gameObject.GetComponent<Mob_Succubus>().Get_Damage_Pistol();
         }
     }
 
@@ -118,6 +127,10 @@ public class Mob_part_body : MonoBehaviour
         {
             parent.gameObject.GetComponent<Mob_Ogre_Shaman>().Get_Damage_Pistol_Head();
         }
+        if (mob_succubus == true && enabled == true)
+        {
+            parent.gameObject.GetComponent<Mob_Succubus>().Get_Damage_Pistol_Head();
+        }
     }
     public void Damage_Shot_Gun()
     {
@@ -148,6 +161,10 @@ public class Mob_part_body : MonoBehaviour
         if (mob_orge_shaman == true && enabled == true)
         {
             parent.gameObject.GetComponent<Mob_Ogre_Shaman>().Get_Damage_Shot_Gun();
+        }
+        if (mob_succubus == true && enabled == true)
+        {
+            parent.gameObject.GetComponent<Mob_Succubus>().Get_Damage_Shot_Gun();
         }
     }
 
@@ -181,6 +198,10 @@ public class Mob_part_body : MonoBehaviour
         {
             parent.gameObject.GetComponent<Mob_Ogre_Shaman>().Get_Damage_Shot_Gun_Head();
         }
+        if (mob_succubus == true && enabled == true)
+        {
+            parent.gameObject.GetComponent<Mob_Succubus>().Get_Damage_Shot_Gun_Head();
+        }
     }
 
     public void Damage_Machine_Gun()
@@ -213,6 +234,10 @@ public class Mob_part_body : MonoBehaviour
         {
             parent.gameObject.GetComponent<Mob_Ogre_Shaman>().Get_Damage_Machine_Gun();
         }
+        if (mob_succubus == true && enabled == true)
+        {
+            parent.gameObject.GetComponent<Mob_Succubus>().Get_Damage_Machine_Gun();
+        }
     }
 
     public void Damage_Machine_Gun_Head()
@@ -244,6 +269,10 @@ public class Mob_part_body : MonoBehaviour
         if (mob_orge_shaman == true && enabled == true)
         {
             parent.gameObject.GetComponent<Mob_Ogre_Shaman>().Get_Damage_Machine_Gun_Head();
+        }
+        if (mob_succubus == true && enabled == true)
+        {
+            parent.gameObject.GetComponent<Mob_Succubus>().Get_Damage_Machine_Gun_Head();
         }
     }
 

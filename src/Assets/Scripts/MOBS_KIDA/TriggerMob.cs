@@ -2,7 +2,7 @@ using UnityEngine;
 
 public class TriggerMob : MonoBehaviour {
 
-    public bool mob_shot_gun, mob_close_combat, mob_Iguana, mob_murloc, mob_orge_bita, mob_orge_warrior, mob_orge_shaman;
+    public bool mob_shot_gun, mob_close_combat, mob_Iguana, mob_murloc, mob_orge_bita, mob_orge_warrior, mob_orge_shaman, mob_succubus;
 
     public GameObject this_mob;
     void Start()
@@ -53,6 +53,11 @@ public class TriggerMob : MonoBehaviour {
                 this_mob.GetComponent<Mob_Ogre_Shaman>().activ = true;
                 this_mob.GetComponent<Mob_Ogre_Shaman>().player_is_trigger = true;
             }
+            if(mob_succubus)
+            {
+                this_mob.GetComponent<Mob_Succubus>().activ = true;
+                this_mob.GetComponent<Mob_Succubus>().player_is_trigger = true;
+            }
         }
     }
 
@@ -89,6 +94,10 @@ public class TriggerMob : MonoBehaviour {
             if (mob_orge_shaman)
             {
                 this_mob.GetComponent<Mob_Ogre_Shaman>().player_is_trigger = false;
+            }
+            if (mob_succubus)
+            {
+                this_mob.GetComponent<Mob_Succubus>().player_is_trigger = false;
             }
         }
     }
