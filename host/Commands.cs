@@ -6,7 +6,6 @@ using System.Reflection;
 using System.Text;
 using UnityEngine;
 using UnityEngine.SceneManagement;
-using UnityEngine.UI;
 
 namespace Host
 {
@@ -34,12 +33,14 @@ namespace Host
             {
                 switch (cmd)
                 {
-                    case "wait": Wait(Num(args, 0, 1)); return "";
+                    case "wait":
+                        float ignored;
+                        return args.Length > 0 && !float.TryParse(args[0], NumberStyles.Float, inv, out ignored) ? WaitFor(args[0], Num(args, 1, WalkTimeout)) : Wait(Num(args, 0, 1));
                     case "press": return Press(args);
                     case "hold": return Hold(args);
                     case "click": Mouse(Frame); return "";
                     case "fire": Mouse(Num(args, 0, 1)); return "";
-                    case "turn": aimTarget = null; Turn(Num(args, 0, 0), null); Step(); return "";
+                    case "turn": aimTarget = null; Turn(Num(args, 0, 0)); Step(); return "";
                     case "aim": return Aim(rest);
                     case "go": return Go(args);
                     case "gui": return Gui(rest);
@@ -47,6 +48,7 @@ namespace Host
                     case "idnet": return IdnetCall(rest);
                     case "load": return Load(rest);
                     case "quit": Quit = true; return "";
+                    case "help": return Help;
                 }
             }
             catch (Exception e)
@@ -55,6 +57,11 @@ namespace Host
             }
             return "unknown command: " + cmd;
         }
+
+        const string Help =
+            "wait S | wait NAME [S] | press K [K..] | hold K[+K] S | click | fire S | turn DEG | aim NAME[/CHILD] | aim off\n" +
+            "go NAME [DIST] | gui CAPTION | type LABEL TEXT | idnet login|register|leaderboard|achievements|profile|logout|close\n" +
+            "load SCENE | quit   (keys: w a s d shift ctrl alt cmd enter keypadenter esc space tab up down left right, letters, digits)";
 
         static float Num(string[] args, int i, float fallback)
         {
@@ -66,15 +73,27 @@ namespace Host
         /// <summary>One frame of 0.05 s; keeps the aim on the aimed object.</summary>
         public void Step()
         {
-            if (aimTarget != null && (!aimTarget || !aimTarget.gameObject.activeInHierarchy)) aimTarget = null;
+            if (aimTarget != null && !aimTarget.gameObject.activeInHierarchy) aimTarget = null;
             if (aimTarget != null) LookAt(AimPoint(aimTarget));
             Engine.Step(Frame);
         }
 
-        public void Wait(float seconds)
+        public string Wait(float seconds)
         {
             int frames = Math.Max(1, (int)Math.Round(seconds / Frame));
             for (int i = 0; i < frames; i++) Step();
+            return "";
+        }
+
+        /// <summary>Runs frames until the named object is there (active), at most the given seconds.</summary>
+        string WaitFor(string name, float seconds)
+        {
+            for (float time = 0; FindNamed(name) == null; time += Frame)
+            {
+                if (time >= seconds) return "no " + name + " after " + seconds.ToString(inv) + " s";
+                Step();
+            }
+            return "";
         }
 
         string Press(string[] names)
@@ -92,6 +111,7 @@ namespace Host
             foreach (KeyCode k in keys) Engine.HeldKeys.Add(k);
             Step();
             foreach (KeyCode k in keys) Engine.HeldKeys.Remove(k);
+            Step();
             return "";
         }
 
@@ -108,6 +128,7 @@ namespace Host
             foreach (KeyCode k in keys) Engine.HeldKeys.Add(k);
             Wait(Num(args, 1, 1));
             foreach (KeyCode k in keys) Engine.HeldKeys.Remove(k);
+            Step();
             return "";
         }
 
@@ -147,13 +168,11 @@ namespace Host
             return cam != null ? cam.transform : null;
         }
 
-        /// <summary>Turns the player's body by yaw degrees and sets the camera's pitch (degrees, down positive).</summary>
-        static void Turn(float yaw, float? pitch)
+        /// <summary>Turns the player's body by yaw degrees (right positive).</summary>
+        static void Turn(float yaw)
         {
             GameObject p = PlayerObject();
-            if (p == null) return;
-            p.transform.rotation = Quaternion.Euler(0, p.transform.eulerAngles.y + yaw, 0);
-            if (pitch.HasValue && Camera() != null) Camera().localRotation = Quaternion.Euler(pitch.Value, 0, 0);
+            if (p != null) p.transform.rotation = Quaternion.Euler(0, p.transform.eulerAngles.y + yaw, 0);
         }
 
         static void LookAt(Vector3 point)
@@ -216,6 +235,7 @@ namespace Host
             Transform t = FindNamed(args[0]);
             if (t == null) return "nothing named " + args[0];
             GameObject p = PlayerObject();
+            if (p == null) return "no player in this scene";
             float reach = Num(args, 1, t.GetComponent<NavMeshAgent>() != null ? 1.5f : 0.3f);
             aimTarget = null;
             if (Camera() != null) Camera().localRotation = Quaternion.identity;
@@ -323,6 +343,7 @@ namespace Host
                 if (player.numbers_gun == 3) s.Append(" ").Append(player.magazin_shot_gun).Append("/").Append(player.spare_cartridges_shot_gun);
                 if (player.numbers_gun == 4) s.Append(" ").Append(player.magazin_machine_gun).Append("/").Append(player.spare_cartridges_machine_gun);
                 if (player.change_gun) s.Append(" (busy)");
+                s.Append(" | crosshair ").Append(player.aim_image.transform.localScale.x.ToString("F2", inv));
                 var owned = new List<string>();
                 if (player.knife_bool) owned.Add("1 knife");
                 if (player.pistol_bool) owned.Add("2 pistol");

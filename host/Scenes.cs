@@ -62,14 +62,14 @@ namespace Host
             Idnet idnet = go.AddComponent<Idnet>();
             IdnetGui gui = go.AddComponent<IdnetGui>();
             idnet.Gui = gui;
-            gui.BluePixel = Tex(1, 1);
-            gui.CloseButtonTexture = Tex(24, 24);
-            gui.CompanyLogo = Tex(96, 32);
-            gui.GreenPixel = Tex(1, 1);
-            gui.GreyPixel = Tex(1, 1);
-            gui.LeftArrow = Tex(16, 16);
-            gui.LoadingImage = Tex(32, 32);
-            gui.RightArrow = Tex(16, 16);
+            gui.BluePixel = Tex("blue", 1, 1);
+            gui.CloseButtonTexture = Tex("close", 24, 24);
+            gui.CompanyLogo = Tex("id.net logo", 96, 32);
+            gui.GreenPixel = Tex("green", 1, 1);
+            gui.GreyPixel = Tex("grey", 1, 1);
+            gui.LeftArrow = Tex("<", 16, 16);
+            gui.LoadingImage = Tex("loading", 32, 32);
+            gui.RightArrow = Tex(">", 16, 16);
             gui.Font = new Font();
             gui.Skin = new GUISkin();
             gui.loginButStyle = new GUIStyle();
@@ -111,7 +111,12 @@ namespace Host
             return go;
         }
 
-        static Texture2D Tex(int w, int h) { return new Texture2D(w, h); }
+        static Texture2D Tex(string name, int w, int h)
+        {
+            var t = new Texture2D(w, h);
+            t.name = name;
+            return t;
+        }
 
         static AudioClip[] Clips(params string[] names)
         {
@@ -152,6 +157,12 @@ namespace Host
             if (value != null && f.FieldType.IsPrimitive && f.FieldType != value.GetType())
                 value = Convert.ChangeType(value, f.FieldType);
             f.SetValue(target, value);
+        }
+
+        /// <summary>The object every scene has that makes Dont_destroy once (its Awake runs after the scene is built).</summary>
+        static void CheckDontDestroy()
+        {
+            Obj("Check_obj_dont_destroy", null, 0, 0, 0).AddComponent<Check_obj_dont_destroy>().original_dont_destroy = dontDestroy;
         }
 
         static GameObject Inactive(GameObject go)
@@ -270,10 +281,7 @@ namespace Host
         {
             Monsters.Clear();
 
-            GameObject check = Obj("Check_obj_dont_destroy", null, 0, 0, 0);
-            check.SetActive(false);
-            check.AddComponent<Check_obj_dont_destroy>().original_dont_destroy = dontDestroy;
-            check.SetActive(true);
+            CheckDontDestroy();
             Obj("Chek_sound", null, 0, 0, 0).AddComponent<Chek_sound>();
 
             // HUD
@@ -282,6 +290,7 @@ namespace Host
             questText = Label("Text_zadanie", hud, "");
             GameObject aim = Obj("Aim", hud, 0, 0, 0);
             aim.AddComponent<Image>();
+            aim.transform.localScale = new Vector3(0.12f, 0.12f, 0.12f);
             GameObject panelAmmo = Obj("Panel_ammo", hud, 0, 0, 0);
             Text magazine = Label("Ammo_magazin", panelAmmo, "");
             Text spare = Label("Ammo_spare_cartridges", panelAmmo, "");
@@ -465,7 +474,7 @@ namespace Host
         }
 
         /// <summary>Level 4: the boy in the cage at (0,12); the machine gun (3,8) appears after his dialog and starts
-        /// Mobs_last_level: 16 monsters in 4 waves coming from the north (z 34..44); Door_vulkan (0,-6) closes the way back.</summary>
+        /// Mobs_last_level: 16 monsters in 4 waves, 26 m away (north, east, west, then north-east and south-east); Door_vulkan (0,-6) closes the way back.</summary>
         static void Level4()
         {
             s_event1 ev = Rig(4, true, true, true);
@@ -485,13 +494,14 @@ namespace Host
                 Kind.OgreWarrior, Kind.OgreShaman, Kind.Murloc, Kind.CloseCombat, Kind.Succubus,
                 Kind.ShotGun, Kind.Iguana, Kind.OgreBita, Kind.OgreShaman, Kind.Succubus
             };
+            // bearings (degrees from north) of the spawn points, 26 m around the machine gun: wave 1 north, 2 east, 3 west, 4 north-east and south-east
+            int[] bearings = { -15, 0, 15, 75, 90, 105, -60, -75, -90, -105, -120, 35, 45, 55, 140, 155 };
             var mobs = new List<GameObject>();
             for (int i = 0; i < kinds.Length; i++)
             {
-                int wave = i < 3 ? 0 : i < 6 ? 1 : i < 11 ? 2 : 3;
-                int first = wave == 0 ? 0 : wave == 1 ? 3 : wave == 2 ? 6 : 11;
-                float x = (i - first) * 6 - (wave < 2 ? 6 : 12);
-                mobs.Add(Mob(kinds[i], "W" + (wave + 1) + "_" + kinds[i] + "_" + (i + 1), x, 34 + wave * 3, false, 90));
+                int wave = i < 3 ? 1 : i < 6 ? 2 : i < 11 ? 3 : 4;
+                double a = bearings[i] * Math.PI / 180;
+                mobs.Add(Mob(kinds[i], "W" + wave + "_" + kinds[i] + "_" + (i + 1), 3 + 26 * (float)Math.Sin(a), 8 + 26 * (float)Math.Cos(a), false, 90));
             }
             GameObject last = Obj("Mobs_last_level", null, 0, 0, 0);
             last.SetActive(false);
@@ -506,20 +516,14 @@ namespace Host
 
         static void PreloaderScene()
         {
-            GameObject check = Obj("Check_obj_dont_destroy", null, 0, 0, 0);
-            check.SetActive(false);
-            check.AddComponent<Check_obj_dont_destroy>().original_dont_destroy = dontDestroy;
-            check.SetActive(true);
+            CheckDontDestroy();
             Obj("Preloader", null, 0, 0, 0).AddComponent<global::Preloader>();
         }
 
         static void MenuScene()
         {
             Monsters.Clear();
-            GameObject check = Obj("Check_obj_dont_destroy", null, 0, 0, 0);
-            check.SetActive(false);
-            check.AddComponent<Check_obj_dont_destroy>().original_dont_destroy = dontDestroy;
-            check.SetActive(true);
+            CheckDontDestroy();
             Obj("Main Camera", null, 0, 1, -10);
             Obj("Chek_sound", null, 0, 0, 0).AddComponent<Chek_sound>();
         }

@@ -1,5 +1,6 @@
 // Stand-in for Unity Standard Assets (UnityStandardAssets.Characters.FirstPerson.FirstPersonController), the modified copy
-// that exposes `vertical` and `m_IsWalking`: walks/runs along the body's forward/right, "Mouse X" turns, "Mouse Y" pitches the camera.
+// that exposes `vertical` and `m_IsWalking`: walks/runs along the body's forward/right through its CharacterController
+// (colliders that are not triggers and have no Rigidbody block it), "Mouse X" turns, "Mouse Y" pitches the camera.
 using UnityEngine;
 
 namespace UnityStandardAssets.Characters.FirstPerson
@@ -49,7 +50,7 @@ namespace UnityStandardAssets.Characters.FirstPerson
             move.y = 0;
             if (move.sqrMagnitude > 1) move = move.normalized;
             float speed = m_IsWalking ? m_WalkSpeed : m_RunSpeed;
-            transform.position = transform.position + move * speed * Time.deltaTime;
+            GetComponent<CharacterController>().Move(move * speed * Time.deltaTime);
         }
     }
 }

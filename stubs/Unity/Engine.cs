@@ -103,7 +103,7 @@ namespace UnityEngine
             return root;
         }
 
-        static void Unscene(GameObject g)
+        internal static void Unscene(GameObject g)
         {
             g.inScene = false;
             objects.Remove(g);
@@ -171,12 +171,7 @@ namespace UnityEngine
                 mouseDown = MouseHeld && !prevMouse;
                 prevMouse = MouseHeld;
 
-                foreach (MonoBehaviour b in Live())
-                {
-                    if (b.started || !b.awoken || !Runs(b)) continue;
-                    b.started = true;
-                    Send(b, "Start", null);
-                }
+                Starts();
                 foreach (MonoBehaviour b in Live())
                     if (b.started && Runs(b)) Send(b, "Update", null);
 
@@ -189,6 +184,7 @@ namespace UnityEngine
                         if (a != null && a.enabled && !a.destroyed) a.Tick(Time.deltaTime);
                     }
                 }
+                Starts();
                 Triggers();
                 RunRoutines();
                 RunGui();
@@ -198,6 +194,16 @@ namespace UnityEngine
             {
                 inFrame = false;
                 MouseDelta = Vector2.zero;
+            }
+        }
+
+        static void Starts()
+        {
+            foreach (MonoBehaviour b in Live())
+            {
+                if (b.started || !b.awoken || !Runs(b)) continue;
+                b.started = true;
+                Send(b, "Start", null);
             }
         }
 

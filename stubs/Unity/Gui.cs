@@ -27,8 +27,6 @@ namespace UnityEngine
         public Rect Rect;
         public bool Enabled;
         public string Value;
-
-        public override string ToString() { return Kind + " \"" + Text + "\"" + (Value != null ? " = \"" + Value + "\"" : "") + (Enabled ? "" : " (disabled)"); }
     }
 
     public class GUIStyleState

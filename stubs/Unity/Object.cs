@@ -63,7 +63,7 @@ namespace UnityEngine
             return (T)FindObjectOfType(typeof(T));
         }
 
-        public static Object FindObjectOfType(Type type)
+        static Object FindObjectOfType(Type type)
         {
             foreach (GameObject g in Engine.objects.ToArray())
             {

@@ -44,6 +44,17 @@ namespace UnityEngine
 
         internal override Vector3 LocalCenter { get { return center; } }
         internal override Vector3 LocalSize { get { return new Vector3(radius * 2, height, radius * 2); } }
+
+        public void Move(Vector3 motion)
+        {
+            Vector3 from = transform.position;
+            var solid = new List<Collider>();
+            foreach (Collider c in Engine.AllColliders())
+                if (!c.isTrigger && c.GetComponent<Rigidbody>() == null && c.transform.root != transform.root && !Physics.Overlap(this, c))
+                    solid.Add(c);
+            transform.position = from + motion;
+            if (solid.Exists(c => Physics.Overlap(this, c))) transform.position = from;
+        }
     }
 
     public class Rigidbody : Component
@@ -71,15 +82,10 @@ namespace UnityEngine
     {
         public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo)
         {
-            return Raycast(origin, direction, out hitInfo, float.PositiveInfinity);
-        }
-
-        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance)
-        {
             hitInfo = new RaycastHit();
             Vector3 d = direction.normalized;
             if (d.sqrMagnitude == 0) return false;
-            float best = maxDistance;
+            float best = float.PositiveInfinity;
             bool found = false;
             foreach (Collider c in Engine.AllColliders())
             {

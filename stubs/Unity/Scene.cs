@@ -42,14 +42,10 @@ namespace UnityEngine
             return data.TryGetValue(key, out v) && v is T ? (T)v : defaultValue;
         }
 
-        public static string GetString(string key) { return Get(key, ""); }
         public static string GetString(string key, string defaultValue) { return Get(key, defaultValue); }
         public static void SetString(string key, string value) { data[key] = value; }
-        public static int GetInt(string key) { return Get(key, 0); }
         public static int GetInt(string key, int defaultValue) { return Get(key, defaultValue); }
         public static void SetInt(string key, int value) { data[key] = value; }
-        public static bool HasKey(string key) { return data.ContainsKey(key); }
-        public static void DeleteKey(string key) { data.Remove(key); }
         public static void DeleteAll() { data.Clear(); }
         public static void Save() { }
     }

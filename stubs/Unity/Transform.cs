@@ -28,6 +28,7 @@ namespace UnityEngine
             if (m_Parent != null) m_Parent.children.Remove(this);
             m_Parent = p;
             if (p != null) p.children.Add(this);
+            if (p != null && !p.go.inScene && go.inScene) Engine.Unscene(go);
             if (worldPositionStays)
             {
                 position = pos;

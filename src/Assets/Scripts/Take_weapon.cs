@@ -54,7 +54,7 @@ public class Take_weapon : MonoBehaviour {
 				}
 			}
 			else if (patrons_pistol) {
-				other.gameObject.GetComponent<Player> ().magazin_colt_m1911 += 16;
+				other.gameObject.GetComponent<Player> ().spare_cartridges_colt_m1911 += 16;
 				Instantiate (audio_weapon_pickup, transform.position, transform.rotation);
 				Destroy (gameObject);
 			}
