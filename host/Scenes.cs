@@ -209,6 +209,7 @@ namespace Host
             Box(go, 4, 3, 1, true);
             var door = go.AddComponent<Door_zad3>();
             door.aud_sourse = go.AddComponent<AudioSource>();
+            door.aud_sourse.clip = new AudioClip("door_closed");
             door.this_level = level;
             door.closed = closed;
             return door;

@@ -142,6 +142,7 @@ namespace Game.Tests
             Do("wait 0.6");
             Assert.IsType<TimeoutException>(result);
             Assert.StartsWith("AutoLogin timed out.", Gui.StatusText);
+            Assert.Equal(typeof(IdnetGui.ClosedState), Window);
             Assert.False(Idnet.User.LoggedIn());
         }
 
@@ -340,6 +341,7 @@ namespace Game.Tests
             Assert.Equal(Application.unityVersion, Field("Unity-Version"));
             Assert.Equal("3", Field("Api Calls Count"));
 
+            Assert.Equal("ann", PlayerPrefs.GetString(Idnet.NicknamePrefsKey + Idnet.AppId, ""));
             Do("gui Clear Unity's Cache");
             Assert.Equal("", PlayerPrefs.GetString(Idnet.NicknamePrefsKey + Idnet.AppId, ""));
             Assert.Equal(3, Cloud<int>("level"));
@@ -385,7 +387,7 @@ namespace Game.Tests
         }
 
         [Theory]
-        [InlineData("https://www.stolen-games.example/play/1", true, false)]
+        [InlineData("https://stolen-games.example/play/1", true, false)]
         [InlineData("https://sponsor-games.example/play/1", false, true)]
         [InlineData("https://games.example/play/1", false, false)]
         public void Page_ProtectionListsMarkBlacklistedAndSponsorSites(string referer, bool blacklisted, bool sponsor)

@@ -42,7 +42,10 @@ namespace Game.Tests
             }
         }
 
-        /// <summary>Registers through the id.net window (as its menu button opens it); that logs the user in.</summary>
+        /// <summary>
+        /// Registers through the id.net window (as its menu button opens it); that logs the user in. Time must run
+        /// (level 1's help dialog closed) for the window to finish closing.
+        /// </summary>
         protected void SignUp(string email = "ann@mail.test", string nickname = "ann", string password = "secret1")
         {
             Do("idnet register", "type Email " + email, "type Nickname " + nickname, "type Password " + password,
