@@ -60,8 +60,6 @@ namespace UnityEngine
         public GUIStyle box = new GUIStyle();
         public GUIStyle label = new GUIStyle();
         public GUIStyle button = new GUIStyle();
-        public GUIStyle textField = new GUIStyle();
-        public GUIStyle textArea = new GUIStyle();
         public GUISettings settings = new GUISettings();
     }
 
