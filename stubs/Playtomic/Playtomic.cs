@@ -41,16 +41,9 @@ public static class Playtomic
     {
         public static void Save(PlayerScore score, Action<PResponse> callback)
         {
-            Scores.Add(new PlayerScore
-            {
-                playerid = score.playerid,
-                playername = score.playername,
-                points = score.points,
-                table = score.table,
-                highest = score.highest,
-                allowduplicates = score.allowduplicates,
-                updatedat = Now()
-            });
+            PlayerScore saved = score.Copy();
+            saved.updatedat = Now();
+            Scores.Add(saved);
             callback(PResponse.Ok());
         }
 
@@ -68,17 +61,12 @@ public static class Playtomic
                 found = found.GroupBy(s => s.playerid).Select(g => Sorted(g, options.highest).First());
             }
 
-            List<PlayerScore> ranked = Sorted(found, options.highest).Select((s, i) => new PlayerScore
+            List<PlayerScore> ranked = Sorted(found, options.highest).Select((s, i) =>
             {
-                playerid = s.playerid,
-                playername = s.playername,
-                points = s.points,
-                table = s.table,
-                highest = s.highest,
-                allowduplicates = s.allowduplicates,
-                updatedat = s.updatedat,
-                rdate = RelativeDate(s.updatedat),
-                rank = i + 1
+                PlayerScore entry = s.Copy();
+                entry.rdate = RelativeDate(s.updatedat);
+                entry.rank = i + 1;
+                return entry;
             }).ToList();
 
             if (!string.IsNullOrEmpty(options.playerid))

@@ -32,6 +32,11 @@ public class PlayerScore
     public long rank;
     public DateTime updatedat;
     public string rdate;
+
+    internal PlayerScore Copy()
+    {
+        return (PlayerScore)MemberwiseClone();
+    }
 }
 
 public class PLeaderboardOptions
