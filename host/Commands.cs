@@ -390,7 +390,7 @@ namespace Host
             foreach (MonoBehaviour b in new MonoBehaviour[]
             {
                 m.GetComponent<Mob_Murloc>(), m.GetComponent<Mob_close_combat>(), m.GetComponent<Mob_Fire_Shot_Gun>(),
-                m.GetComponent<Mob_Iguana>(), m.GetComponent<Mob_Orge_Bita>(), m.GetComponent<Mob_Orge_Warrior>(),
+                m.GetComponent<Mob_Iguana>(), m.GetComponent<Mob_Orge_Bita>(), m.GetComponent<Mob_Warrior_Orge>(),
                 m.GetComponent<Mob_Ogre_Shaman>(), m.GetComponent<Mob_Succubus>()
             })
             {

@@ -21,7 +21,7 @@ namespace Host
         static readonly Type[] mobTypes =
         {
             typeof(Mob_Murloc), typeof(Mob_close_combat), typeof(Mob_Fire_Shot_Gun), typeof(Mob_Iguana),
-            typeof(Mob_Orge_Bita), typeof(Mob_Orge_Warrior), typeof(Mob_Ogre_Shaman), typeof(Mob_Succubus)
+            typeof(Mob_Orge_Bita), typeof(Mob_Warrior_Orge), typeof(Mob_Ogre_Shaman), typeof(Mob_Succubus)
         };
         static readonly string[] partFlags =
             { "mob_murloc", "mob_close_combat", "mob_shot_gun", "mob_iguana", "mob_orge_bita", "mob_orge_warrior", "mob_orge_shaman", "mob_succubus" };

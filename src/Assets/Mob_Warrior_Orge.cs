@@ -2,7 +2,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using System.Collections;
 
-public class Mob_Orge_Warrior : MonoBehaviour {
+public class Mob_Warrior_Orge : MonoBehaviour {
 
 	public Transform target;
 	public GameObject my_trigger;

@@ -342,13 +342,13 @@ public class Player : MonoBehaviour {
                         RaycastHit hit;
                         Ray forwardRay = new Ray(point_fire.position, Direction);
 
+                        machine_gun.GetComponent<Animator>().SetBool("Attack", true);
+                        change_gun = true;
+                        StartCoroutine(Pause_Fire_Machine_Gun());
+
                         if (Physics.Raycast(point_fire.position, Direction, out hit))
                         {
                             Quaternion randomRotation = Quaternion.FromToRotation(Vector3.up, hit.normal);
-
-                            machine_gun.GetComponent<Animator>().SetBool("Attack", true);
-                            change_gun = true;
-                            StartCoroutine(Pause_Fire_Machine_Gun());
 
                             Debug.Log("Пустили луч с machine gun");
                             if (hit.distance <= 100)
@@ -437,13 +437,13 @@ public class Player : MonoBehaviour {
                                 RaycastHit hit;
                                 Ray forwardRay = new Ray(point_fire.position, Direction);
 
+                                colt_M1911.GetComponent<Animator>().SetBool("Attack", true);
+                                change_gun = true;
+                                StartCoroutine(Pause_Fire_Pistol());
+
                                 if (Physics.Raycast(point_fire.position, Direction, out hit))
                                 {
                                     Quaternion randomRotation = Quaternion.FromToRotation(Vector3.up, hit.normal);
-
-                                    colt_M1911.GetComponent<Animator>().SetBool("Attack", true);
-                                    change_gun = true;
-                                    StartCoroutine(Pause_Fire_Pistol());
 
                                     Debug.Log("Пустили луч с Colt_M1911");
                                     if (hit.distance <= 100)
@@ -542,13 +542,13 @@ public class Player : MonoBehaviour {
                                     Ray forwardRay3 = new Ray(place_shoot_shot_gun3.position, Direction_shot_gun3);
                                     Ray forwardRay4 = new Ray(place_shoot_shot_gun4.position, Direction_shot_gun4);
 
-                                    if (Physics.Raycast(place_shoot_shot_gun1.position, Direction, out hit))
-                                {
-                                    Quaternion randomRotation = Quaternion.FromToRotation(Vector3.up, hit.normal);
-
                                     shot_gun.GetComponent<Animator>().SetBool("Attack", true);
                                     change_gun = true;
                                     StartCoroutine(Pause_Fire_Shot_Gun());
+
+                                    if (Physics.Raycast(place_shoot_shot_gun1.position, Direction, out hit))
+                                {
+                                    Quaternion randomRotation = Quaternion.FromToRotation(Vector3.up, hit.normal);
 
                                     Debug.Log("Пустили луч с Shot_Gun");
                                     if (hit.distance <= 10)
@@ -627,7 +627,7 @@ public class Player : MonoBehaviour {
 
                                             if (hit.collider.gameObject.name != "Head")
                                             {
-                                                hit.collider.gameObject.GetComponent<Mob_part_body>().Damage_Pistoll();
+                                                hit.collider.gameObject.GetComponent<Mob_part_body>().Damage_Shot_Gun();
 
                                                 Debug.Log("hit.collider.name == Troll");
                                             }
@@ -642,7 +642,7 @@ public class Player : MonoBehaviour {
 
                                                 }
 
-                                                hit.collider.gameObject.GetComponent<Mob_part_body>().Damage_Pistoll_Head();
+                                                hit.collider.gameObject.GetComponent<Mob_part_body>().Damage_Shot_Gun_Head();
 
                                                 Debug.Log("hit.collider.name == HEAD");
                                             }
@@ -680,7 +680,7 @@ public class Player : MonoBehaviour {
 
                                             if (hit.collider.gameObject.name != "Head")
                                             {
-                                               hit.collider.gameObject.GetComponent<Mob_part_body>().Damage_Pistoll();
+                                               hit.collider.gameObject.GetComponent<Mob_part_body>().Damage_Shot_Gun();
                                                 Debug.Log("hit.collider.name == Troll");
                                             }
 
@@ -694,7 +694,7 @@ public class Player : MonoBehaviour {
 
                                                 }
 
-                                                hit.collider.gameObject.GetComponent<Mob_part_body>().Damage_Pistoll_Head();
+                                                hit.collider.gameObject.GetComponent<Mob_part_body>().Damage_Shot_Gun_Head();
 
                                                 Debug.Log("hit.collider.name == HEAD");
                                             }
@@ -731,7 +731,7 @@ public class Player : MonoBehaviour {
 
                                             if (hit.collider.gameObject.name != "Head")
                                             {
-                                                hit.collider.gameObject.GetComponent<Mob_part_body>().Damage_Pistoll();
+                                                hit.collider.gameObject.GetComponent<Mob_part_body>().Damage_Shot_Gun();
                                                 Debug.Log("hit.collider.name == Troll");
                                             }
 
@@ -745,7 +745,7 @@ public class Player : MonoBehaviour {
 
                                                 }
 
-                                                hit.collider.gameObject.GetComponent<Mob_part_body>().Damage_Pistoll_Head();
+                                                hit.collider.gameObject.GetComponent<Mob_part_body>().Damage_Shot_Gun_Head();
 
                                                 Debug.Log("hit.collider.name == HEAD");
                                             }

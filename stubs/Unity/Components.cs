@@ -28,10 +28,14 @@ namespace UnityEngine
         public AudioClip clip;
         public bool loop;
         bool playing;
+        float started;
 
         public bool isPlaying { get { return playing && enabled; } }
 
-        public void Play() { playing = clip != null; }
+        /// <summary>Seconds since Play (Play starts the clip again from its beginning).</summary>
+        public float time { get { return isPlaying ? Time.time - started : 0f; } }
+
+        public void Play() { playing = clip != null; started = Time.time; }
         public void PlayOneShot(AudioClip c) { }
     }
 

@@ -20,7 +20,7 @@ namespace Game.Tests
         static readonly Type[] mobTypes =
         {
             typeof(Mob_Murloc), typeof(Mob_close_combat), typeof(Mob_Fire_Shot_Gun), typeof(Mob_Iguana),
-            typeof(Mob_Orge_Bita), typeof(Mob_Orge_Warrior), typeof(Mob_Ogre_Shaman), typeof(Mob_Succubus)
+            typeof(Mob_Orge_Bita), typeof(Mob_Warrior_Orge), typeof(Mob_Ogre_Shaman), typeof(Mob_Succubus)
         };
 
         /// <summary>Walks to the object; being stopped there by a dialog is fine.</summary>
@@ -257,8 +257,7 @@ namespace Game.Tests
 
             GameObject near = Spawn(Kind.OgreBita, "Near", 0, 8);
             Do("aim Near/Body", "click", "wait 0.8");
-            // the first pellet does shotgun damage, the other three pistol damage (as Player.cs has it)
-            Assert.Equal(150 - 25 - 3 * 20, Hp(near));
+            Assert.Equal(150 - 4 * 25, Hp(near));
         }
 
         [Theory]
@@ -277,6 +276,22 @@ namespace Game.Tests
             Assert.Equal(new[] { 0, 10 }, Ammo(weapon));
             Assert.Equal(150, Hp(ogre));
             Assert.False(P.change_gun);
+        }
+
+        [Theory]
+        [InlineData(2, 8, "pistol_shot")]
+        [InlineData(3, 8, "shotgun_shot")]
+        [InlineData(4, 30, "shotgun_shot")]
+        public void Attack_AShotIntoTheOpenSkyStillFires(int weapon, int size, string sound)
+        {
+            Do("load Level3");
+            P.machine_bool = true;
+            new GameObject("Sky").transform.position = new Vector3(0, 60, 10);
+            Do("press " + weapon, "wait 2", "aim Sky", "click");
+
+            Assert.Equal(size - 1, Ammo(weapon)[0]);
+            Assert.Equal(sound, LastSound);
+            Assert.True(P.change_gun);
         }
 
         [Fact]
@@ -371,6 +386,29 @@ namespace Game.Tests
             Assert.False(mob.GetComponent<Animator>().enabled);
             // Mob_close_combat.Die and Mob_Fire_Shot_Gun.Die do not count the kill (first commit)
             if (killCounted) Assert.Equal(1, Keep.kill_mobs);
+        }
+
+        [Fact]
+        public void ShotgunMonster_ItsIdleSoundPlaysOnWhileItChases_NotRestartedEachFrame()
+        {
+            Do("load Level3");
+            GameObject mob = Spawn(Kind.ShotGun, "Mob", 0, 20, 50);
+            Do("wait 1");
+
+            AudioSource sound = mob.GetComponent<AudioSource>();
+            Assert.True(Awake(mob));
+            Assert.Equal("mob_idle", sound.clip.name);
+            Assert.True(sound.time > 0.5f, "idle sound restarted " + sound.time + " s ago");
+        }
+
+        [Fact]
+        public void Iguana_HitsInMeleeFromTwoToThreeMetres()
+        {
+            Do("load Level3");
+            Spawn(Kind.Iguana, "Iguana", 0, 2.5f, 6);
+            Do("wait 3");
+
+            Assert.InRange(P.hp, 10, 90);
         }
 
         // ---------------------------------------------------------------- 8. death

@@ -89,7 +89,7 @@ public class Mob_Fire_Shot_Gun : MonoBehaviour {
 		if ((activ|player_is_trigger)) {
 			if (!Dead & !get_damag) {
 
-					if (!Dead & !Attack & !Attack_prik & (anim).name != (sounds[0]).name) {
+					if (!Dead & !Attack & !Attack_prik & GetComponent<AudioSource>().clip != sounds[0]) {
 						StartCoroutine (Audio_idle ());
 					Debug.Log ("StartCoroutine(Audio_idle())");
 				}

@@ -28,7 +28,7 @@ public class Audio_Sounds_Manager : MonoBehaviour {
     public void _1()
     {
         
-        now_play = sounds[4];
+        now_play = sounds[1];
         
         this_audio_sourse.PlayOneShot(now_play);
     }

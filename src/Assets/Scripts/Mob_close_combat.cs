@@ -147,7 +147,7 @@ public class Mob_close_combat : MonoBehaviour
                     }
                 }
 
-                if (Dead == false && Attack == false && anim.name != sounds[0].name)
+                if (Dead == false && Attack == false && GetComponent<AudioSource>().clip != sounds[0])
                 {
                     StartCoroutine(Audio_idle());
                     Debug.Log("StartCoroutine(Audio_idle())");

@@ -49,7 +49,7 @@ public class Mob_part_body : MonoBehaviour
         }
         if (mob_orge_warrior == true && enabled == true)
         {
-            parent.gameObject.GetComponent<Mob_Orge_Warrior>().Get_Damage_Knife();
+            parent.gameObject.GetComponent<Mob_Warrior_Orge>().Get_Damage_Knife();
         }
         if (mob_orge_shaman == true && enabled == true)
         {
@@ -85,7 +85,7 @@ public class Mob_part_body : MonoBehaviour
         }
         if (mob_orge_warrior == true && enabled == true)
         {
-            parent.gameObject.GetComponent<Mob_Orge_Warrior>().Get_Damage_Pistol();
+            parent.gameObject.GetComponent<Mob_Warrior_Orge>().Get_Damage_Pistol();
         }
         if (mob_orge_shaman == true && enabled == true)
         {
@@ -121,7 +121,7 @@ public class Mob_part_body : MonoBehaviour
         }
         if (mob_orge_warrior == true && enabled == true)
         {
-            parent.gameObject.GetComponent<Mob_Orge_Warrior>().Get_Damage_Pistol_Head();
+            parent.gameObject.GetComponent<Mob_Warrior_Orge>().Get_Damage_Pistol_Head();
         }
         if (mob_orge_shaman == true && enabled == true)
         {
@@ -156,7 +156,7 @@ public class Mob_part_body : MonoBehaviour
         }
         if (mob_orge_warrior == true && enabled == true)
         {
-            parent.gameObject.GetComponent<Mob_Orge_Warrior>().Get_Damage_Shot_Gun();
+            parent.gameObject.GetComponent<Mob_Warrior_Orge>().Get_Damage_Shot_Gun();
         }
         if (mob_orge_shaman == true && enabled == true)
         {
@@ -192,7 +192,7 @@ public class Mob_part_body : MonoBehaviour
         }
         if (mob_orge_warrior == true && enabled == true)
         {
-            parent.gameObject.GetComponent<Mob_Orge_Warrior>().Get_Damage_Shot_Gun_Head();
+            parent.gameObject.GetComponent<Mob_Warrior_Orge>().Get_Damage_Shot_Gun_Head();
         }
         if (mob_orge_shaman == true && enabled == true)
         {
@@ -228,7 +228,7 @@ public class Mob_part_body : MonoBehaviour
         }
         if (mob_orge_warrior == true && enabled == true)
         {
-            parent.gameObject.GetComponent<Mob_Orge_Warrior>().Get_Damage_Machine_Gun();
+            parent.gameObject.GetComponent<Mob_Warrior_Orge>().Get_Damage_Machine_Gun();
         }
         if (mob_orge_shaman == true && enabled == true)
         {
@@ -264,7 +264,7 @@ public class Mob_part_body : MonoBehaviour
         }
         if (mob_orge_warrior == true && enabled == true)
         {
-            parent.gameObject.GetComponent<Mob_Orge_Warrior>().Get_Damage_Machine_Gun_Head();
+            parent.gameObject.GetComponent<Mob_Warrior_Orge>().Get_Damage_Machine_Gun_Head();
         }
         if (mob_orge_shaman == true && enabled == true)
         {

@@ -45,8 +45,8 @@ public class TriggerMob : MonoBehaviour {
             }
             if(mob_orge_warrior)
             {
-                this_mob.GetComponent<Mob_Orge_Warrior>().activ = true;
-                this_mob.GetComponent<Mob_Orge_Warrior>().player_is_trigger = true;
+                this_mob.GetComponent<Mob_Warrior_Orge>().activ = true;
+                this_mob.GetComponent<Mob_Warrior_Orge>().player_is_trigger = true;
             }
             if(mob_orge_shaman)
             {
@@ -89,7 +89,7 @@ public class TriggerMob : MonoBehaviour {
             }
             if (mob_orge_warrior)
             {
-                this_mob.GetComponent<Mob_Orge_Warrior>().player_is_trigger = false;
+                this_mob.GetComponent<Mob_Warrior_Orge>().player_is_trigger = false;
             }
             if (mob_orge_shaman)
             {

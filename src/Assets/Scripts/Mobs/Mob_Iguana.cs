@@ -324,7 +324,7 @@ public class Mob_Iguana : MonoBehaviour
                         }
                     }
 
-                    if (distance >= 2 && time != 1f)
+                    if (distance > 3 && time != 1f)
                     {
                         time = 1f;
                     }
