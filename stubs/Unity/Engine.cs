@@ -71,6 +71,7 @@ namespace UnityEngine
             Controls.Clear();
             PageCalls.Clear();
             GUI.typed.Clear();
+            GUIUtility.keyboardControl = 0;
             GUI.ResetState();
             Event.current = new Event { type = EventType.Repaint };
             PlayerPrefs.data.Clear();
@@ -144,6 +145,7 @@ namespace UnityEngine
                 if (Controls[i].Kind == "Label" && Controls[i].Text == label && (k == "TextField" || k == "PasswordField" || k == "TextArea"))
                 {
                     GUI.typed[label] = text;
+                    GUIUtility.keyboardControl = i + 2;
                     return true;
                 }
             }
@@ -604,7 +606,11 @@ namespace UnityEngine
             GUI.ResetState();
             GuiControl box = Controls.Find(c => c.Kind == "Box");
             string window = box == null ? null : box.Text;
-            if (window != lastWindow) GUI.typed.Clear();
+            if (window != lastWindow)
+            {
+                GUI.typed.Clear();
+                GUIUtility.keyboardControl = 0;
+            }
             lastWindow = window;
         }
     }

@@ -1,5 +1,5 @@
-// Stand-in for the Unity immediate-mode GUI (UnityEngine.GUI, GUISkin, GUIStyle, GUIStyleState, GUISettings, Event, EventType,
-// TextAnchor): nothing is drawn; each control is recorded into Engine.Controls and answers the frame's event.
+// Stand-in for the Unity immediate-mode GUI (UnityEngine.GUI, GUIUtility, GUISkin, GUIStyle, GUIStyleState, GUISettings, Event,
+// EventType, TextAnchor): nothing is drawn; each control is recorded into Engine.Controls and answers the frame's event.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -61,6 +61,12 @@ namespace UnityEngine
         public GUIStyle label = new GUIStyle();
         public GUIStyle button = new GUIStyle();
         public GUISettings settings = new GUISettings();
+    }
+
+    public static class GUIUtility
+    {
+        /// <summary>The text field that has the keyboard (one typed into), 0 for none; a new window takes it away.</summary>
+        public static int keyboardControl;
     }
 
     public static class GUI

@@ -79,7 +79,11 @@ namespace Game.Tests
             Assert.Equal("reg", IdnetServer.TrackerLog.Single()["event"]);
             Assert.Equal(typeof(IdnetGui.ClosedState), Window);
 
-            Do("press shift l");
+            // a capital L typed into a field is no shortcut
+            Do("press ctrl alt shift a", "type \"App Name\" Lake", "press shift l");
+            Assert.True(Idnet.User.LoggedIn());
+
+            Do("idnet close", "press shift l");
             Assert.False(Idnet.User.LoggedIn());
 
             LogIn();
@@ -180,6 +184,28 @@ namespace Game.Tests
             Assert.Equal(best, Idnet.User.Current.BestScore);
             Assert.Equal(best, Idnet.I.Highscores.Single().Score);
             Assert.Contains(Engine.Controls, c => c.Text.EndsWith(shown) && c.Text.Contains("Personal best"));
+        }
+
+        [Fact]
+        public void Leaderboard_ShowLeaderboardListsTheTableAskedFor_ItsCallbackGetsTheScoresOnClose()
+        {
+            Do("press enter");
+            SignUp();
+            Playtomic.Leaderboards.Save(Score("zed", 50), r => { });
+            PlayerScore lap = Score("tim", 7);
+            lap.table = "laps";
+            Playtomic.Leaderboards.Save(lap, r => { });
+
+            Idnet.I.ShowLeaderboard("laps");
+            Do("wait 0.1");
+            Assert.Equal(new[] { "tim" }, Rows());
+
+            List<Highscore> closed = null;
+            Idnet.I.ShowLeaderboard(callback: (scores, e) => closed = scores);
+            Do("wait 0.1");
+            Assert.Equal(new[] { "zed" }, Rows());
+            Do("idnet close");
+            Assert.Equal("zed", closed.Single().Nickname);
         }
 
         [Fact]

@@ -82,12 +82,12 @@ public partial class IdnetGui : MonoBehaviour
             Idnet.I.SecretWindow();
         }
 
-        if ((m_EventCurrent.type == EventType.KeyDown) && m_EventCurrent.shift && m_EventCurrent.keyCode == KeyCode.P)
+        if ((m_EventCurrent.type == EventType.KeyDown) && m_EventCurrent.shift && m_EventCurrent.keyCode == KeyCode.P && GUIUtility.keyboardControl == 0)
         {
             Idnet.I.Profile();
         }
 
-        if ((m_EventCurrent.type == EventType.KeyDown) && m_EventCurrent.shift && m_EventCurrent.keyCode == KeyCode.L)
+        if ((m_EventCurrent.type == EventType.KeyDown) && m_EventCurrent.shift && m_EventCurrent.keyCode == KeyCode.L && GUIUtility.keyboardControl == 0)
         {
             Idnet.I.Logout();
         }

@@ -913,6 +913,10 @@ public class Idnet : MonoBehaviour
                 if (exception != null)
                 {
                     Gui.ApiException(exception);
+                    if (callback != null)
+                    {
+                        callback(exception);
+                    }
                     return;
                 }
 
@@ -985,6 +989,10 @@ public class Idnet : MonoBehaviour
                 if (exception != null)
                 {
                     Gui.ApiException(exception);
+                    if (callback != null)
+                    {
+                        callback(exception);
+                    }
                     return;
                 }
 
@@ -1288,10 +1296,7 @@ public class Idnet : MonoBehaviour
                     AllowDuplicateLeaderboardResults = allowDuplicateResults.Value;
                 }
 
-                if (leaderboardTable != "highscores")
-                {
-                    LeaderboardTable = leaderboardTable;
-                }
+                LeaderboardTable = leaderboardTable == "highscores" || leaderboardTable == "default" || leaderboardTable == "Default" || string.IsNullOrEmpty(leaderboardTable) ? "highscores" : leaderboardTable;
 
                 if (User.LoggedIn())
                 {
@@ -1307,6 +1312,11 @@ public class Idnet : MonoBehaviour
                     {
                         LeaderboardPage = 1;
                     }
+                }
+
+                if (callback != null)
+                {
+                    ClosedLeaderboard = callback;
                 }
 
                 var leaderboardState = Gui.Cfsm.SetState<IdnetGui.LeaderboardState>();
