@@ -144,21 +144,21 @@ public partial class IdnetGui : MonoBehaviour
             GUI.TextArea(new Rect(BoxRect.x, BoxRect.y + 41 + 6, BoxRect.width, 59), Gui.StatusText, Gui.responseStyle);
 
             // close button
-            float closeButtonOffsetX;
-            float closeButtonOffsetY;
+            float closeButtonOffset;
+            float logoOffset;
 
             if(Gui.Cfsm.ActiveType == typeof(LeaderboardState))
             {
-                closeButtonOffsetX = 14;
-                closeButtonOffsetY = 21;
+                closeButtonOffset = 14;
+                logoOffset = 21;
             }
             else
             {
-                closeButtonOffsetX = 3;
-                closeButtonOffsetY = 6;
+                closeButtonOffset = 3;
+                logoOffset = 6;
             }
             
-            if (GUI.Button(new Rect(BoxRect.x + (BoxRect.width - CLOSE_BUTTON_WIDTH_HEIGHT - closeButtonOffsetX), BoxRect.y + closeButtonOffsetX + 9.259259f, CLOSE_BUTTON_WIDTH_HEIGHT, CLOSE_BUTTON_WIDTH_HEIGHT), Gui.CloseButtonTexture, GUIStyle.none))
+            if (GUI.Button(new Rect(BoxRect.x + (BoxRect.width - CLOSE_BUTTON_WIDTH_HEIGHT - closeButtonOffset), BoxRect.y + closeButtonOffset + 9.259259f, CLOSE_BUTTON_WIDTH_HEIGHT, CLOSE_BUTTON_WIDTH_HEIGHT), Gui.CloseButtonTexture, GUIStyle.none))
             {
                 Idnet.I.CloseGui();
                 Idnet.I.TimerLeaderboard = false;
@@ -168,14 +168,14 @@ public partial class IdnetGui : MonoBehaviour
 
             // id.net logo 
             Event eventTitleButton = Event.current;
-            Rect destIdnetReached = new Rect(BoxRect.x + (BoxRect.width - Gui.CompanyLogo.width - closeButtonOffsetY), BoxRect.y + (BoxRect.height - Gui.CompanyLogo.height - closeButtonOffsetY), Gui.CompanyLogo.width, Gui.CompanyLogo.height);
+            Rect destIdnetReached = new Rect(BoxRect.x + (BoxRect.width - Gui.CompanyLogo.width - logoOffset), BoxRect.y + (BoxRect.height - Gui.CompanyLogo.height - logoOffset), Gui.CompanyLogo.width, Gui.CompanyLogo.height);
 
             if (eventTitleButton.type == EventType.MouseDown && destIdnetReached.Contains(eventTitleButton.mousePosition))
             {
                 Application.OpenURL("https://www.id.net");
             }
 
-            GUI.Button(new Rect(BoxRect.x + (BoxRect.width - Gui.CompanyLogo.width - closeButtonOffsetY), BoxRect.y + (BoxRect.height - Gui.CompanyLogo.height - closeButtonOffsetY), Gui.CompanyLogo.width, Gui.CompanyLogo.height), Gui.CompanyLogo, Gui.linkStyle);
+            GUI.Button(new Rect(BoxRect.x + (BoxRect.width - Gui.CompanyLogo.width - logoOffset), BoxRect.y + (BoxRect.height - Gui.CompanyLogo.height - logoOffset), Gui.CompanyLogo.width, Gui.CompanyLogo.height), Gui.CompanyLogo, Gui.linkStyle);
         }
 
         protected override void Update()

@@ -324,8 +324,7 @@ public partial class IdnetGui : MonoBehaviour
             int startingPageRank = ((Idnet.I.LeaderboardPage - 1) * 10) + 1;
             int endingPageRank = startingPageRank + highscores.Count - 1;
 
-            float walkwayWidth = ContentRect.width;
-            walkwayWidth = walkwayWidth - 85 - 112 - 85;
+            float nameWidth = ContentRect.width - 85 - 112 - 85;
 
             //parameters for the leaderboards
             GUI.skin.label.alignment = TextAnchor.UpperLeft;
@@ -445,8 +444,7 @@ public partial class IdnetGui : MonoBehaviour
                 }
 
                 //numbering system for the position in the leaderboard
-                int displayNumber = i;
-                displayNumber = displayNumber + startingPageRank;
+                int displayNumber = i + startingPageRank;
 
                 //ranking position label
                 Gui.leaderboardeStyle.normal.textColor = Idnet.User.Current.Pid == highscores[i].Pid ? Color.grey : Color.black;
@@ -456,13 +454,12 @@ public partial class IdnetGui : MonoBehaviour
                 Gui.leaderboardelinkStyle.normal.textColor = Gui.IdnetBlue;
                 Gui.leaderboardelinkStyle.fontSize = 14;
                 Event eventTitleButton = Event.current;
-                Rect destProfileReached = new Rect(ContentRect.x + 62.962963f, ContentRect.y + startat, walkwayWidth, 18);
+                Rect destProfileReached = new Rect(ContentRect.x + 62.962963f, ContentRect.y + startat, nameWidth, 18);
 
                 if (eventTitleButton.type == EventType.MouseDown && destProfileReached.Contains(eventTitleButton.mousePosition))
                 {
                     string profileLink = "https://www.id.net/profiles/" + highscores[i].Pid.ToString();
-                    string playerName = nickName;
-                    Idnet.I.DomInjection(playerName, profileLink);
+                    Idnet.I.DomInjection(nickName, profileLink);
                 }
 
                 //truncate the nickname text displayed in the leaderboard
@@ -471,14 +468,14 @@ public partial class IdnetGui : MonoBehaviour
                     nickName = nickName.Substring(0, 14);
                 }
 
-                GUI.Button(new Rect(ContentRect.x + 62.962963f, ContentRect.y + startat, walkwayWidth, 18), nickName, Gui.leaderboardelinkStyle);
+                GUI.Button(new Rect(ContentRect.x + 62.962963f, ContentRect.y + startat, nameWidth, 18), nickName, Gui.leaderboardelinkStyle);
 
                 Gui.leaderboardeStyle.alignment = TextAnchor.UpperRight;
 
                 //score area
                 if (Idnet.I.TimerLeaderboard == false)
                 {
-                    GUI.Label(new Rect(ContentRect.x + 85f + (walkwayWidth /3) + (walkwayWidth /10), ContentRect.y + startat, 112, 18), highscores[i].Score.ToString(), Gui.leaderboardeStyle);
+                    GUI.Label(new Rect(ContentRect.x + 85f + (nameWidth /3) + (nameWidth /10), ContentRect.y + startat, 112, 18), highscores[i].Score.ToString(), Gui.leaderboardeStyle);
                 }
                 else
                 {
@@ -489,13 +486,13 @@ public partial class IdnetGui : MonoBehaviour
                                                                 t.Seconds,
                                                                 (int)(highscores[i].Score - ((int)(highscores[i].Score / 1000) * 1000)));
 
-                    GUI.Label(new Rect(ContentRect.x + 85f + (walkwayWidth /3) + (walkwayWidth /10), ContentRect.y + startat, 112, 18), timerScore, Gui.leaderboardeStyle);
+                    GUI.Label(new Rect(ContentRect.x + 85f + (nameWidth /3) + (nameWidth /10), ContentRect.y + startat, 112, 18), timerScore, Gui.leaderboardeStyle);
 
                 }
 
                 //time area
                 Gui.leaderboardeStyle.alignment = TextAnchor.UpperRight;
-                GUI.Label(new Rect(ContentRect.x + 80.18868f + walkwayWidth + 85, ContentRect.y + startat, 85, 18), "<color=grey>" + highscores[i].RDate.ToUpper() + "</color>", Gui.leaderboardeStyle);
+                GUI.Label(new Rect(ContentRect.x + 80.18868f + nameWidth + 85, ContentRect.y + startat, 85, 18), "<color=grey>" + highscores[i].RDate.ToUpper() + "</color>", Gui.leaderboardeStyle);
                 Gui.leaderboardeStyle.alignment = TextAnchor.UpperLeft;			
                 startat += 19;          
             }
@@ -539,14 +536,14 @@ public partial class IdnetGui : MonoBehaviour
             GUI.skin.label.alignment = TextAnchor.MiddleLeft;
         }
 
-		private void DrawLeaderboardModeButton (float bottom, float buttonWidths, int textHeight, string text, int index)
+		private void DrawLeaderboardModeButton (float top, float buttonWidths, int textHeight, string text, int index)
 		{
 
             bool ClickedThisButton = Idnet.I.LeaderboardModeValue == (Idnet.LeaderboardMode)index;
 
             Gui.modeButtonStyle.normal.background = ClickedThisButton ? (Texture2D)Gui.GreenPixel : (Texture2D)Gui.BluePixel;
 
-			if (GUI.Button (new Rect (ContentRect.x + buttonWidths * (int)index * 1.112f + 10, bottom, buttonWidths, textHeight * 1.7f), text, Gui.modeButtonStyle))
+			if (GUI.Button (new Rect (ContentRect.x + buttonWidths * index * 1.112f + 10, top, buttonWidths, textHeight * 1.7f), text, Gui.modeButtonStyle))
 			{
                 Idnet.I.LeaderboardModeValue = (Idnet.LeaderboardMode)index;
                 if(!ClickedThisButton)
@@ -572,8 +569,6 @@ public partial class IdnetGui : MonoBehaviour
         private const float SMALL_BORDER = 10;
         private const float ACHIEVEMENT_HEIGHT = 85;
         private const float ACHIEVEMENT_SPACE = 5;
-        private const int ACHIEVEMENT_BORDER = 5;
-        private const int ACHIEVEMENT_BORDER_X2 = ACHIEVEMENT_BORDER * 2;
         private Rect _scrollViewRect;
         private Rect _contentRect;
         private Vector2 _scrollDelta;
@@ -677,7 +672,7 @@ public partial class IdnetGui : MonoBehaviour
             GUI.Label(achievementText, achievement.achievement);
 
             GUI.skin.label.normal.textColor = Color.white;
-            GUI.skin.label.fontSize = ACHIEVEMENT_BORDER_X2;
+            GUI.skin.label.fontSize = 10;
 
             Rect descriptionRect = achievementText;
             descriptionRect.height = 50f;
@@ -685,14 +680,14 @@ public partial class IdnetGui : MonoBehaviour
             GUI.Label(descriptionRect, achievement.description);
 
             Color achievementColor = AchievementColor(achievement.DifficultyValue);
-            Rect designLine = new Rect(bounds.x + 5, achievementIcon.y + achievementIcon.height + 5, achievementIcon.width, 5);
+            Rect designLine = new Rect(bounds.x + ACHIEVEMENT_SPACE, achievementIcon.y + achievementIcon.height + 5, achievementIcon.width, 5);
             GUI.color = achievementColor;
             GUI.Box(designLine, string.Empty);
             GUI.color = Color.white;
 
 
             Rect difficultyContentRect = new Rect(bounds.x + ACHIEVEMENT_SPACE, bounds.y + (bounds.height - 20), bounds.width - SMALL_BORDER, 20);
-			GUI.skin.label.fontSize = ACHIEVEMENT_BORDER_X2;
+			GUI.skin.label.fontSize = 10;
 			GUI.skin.label.normal.textColor = achievementColor;
 			GUI.Label (difficultyContentRect, achievement.DifficultyValue.ToString ());
 
