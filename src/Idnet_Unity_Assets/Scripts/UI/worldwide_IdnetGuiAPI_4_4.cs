@@ -321,7 +321,7 @@ public partial class IdnetGui : MonoBehaviour
             List<Highscore> highscores = Idnet.I.Highscores;
 
             int startat = -15;
-            int startingPageRank = ((Idnet.I.LeaderboardPage - 1) * 10) + 1;
+            int startingPageRank = ((Idnet.I.LeaderboardPage - 1) * Idnet.HighscoresPerLeaderboardPage) + 1;
             int endingPageRank = startingPageRank + highscores.Count - 1;
 
             float nameWidth = ContentRect.width - 85 - 112 - 85;
@@ -521,10 +521,10 @@ public partial class IdnetGui : MonoBehaviour
             }
            
 
-            GUI.enabled = (Gui.Interactable) && !(highscores.Count < 10);
+            GUI.enabled = (Gui.Interactable) && !(highscores.Count < Idnet.HighscoresPerLeaderboardPage);
 
             //right arrow to handle pages 
-            if(highscores.Count >= 10)
+            if(highscores.Count >= Idnet.HighscoresPerLeaderboardPage)
             {
                 if (GUI.Button(new Rect(ContentRect.x + arrowWidths + arrowWidths - 15, ContentRect.y + startat + 11.2f, Gui.RightArrow.width, Gui.RightArrow.height), Gui.RightArrow, Gui.linkStyle))
                 {

@@ -2292,7 +2292,7 @@ public class Idnet : MonoBehaviour
 				_apiCountTimerList.Remove(aTime);
 			}
 		}
-		ApiCallsCounter = (int)_apiCountTimerList.Count;
+		ApiCallsCounter = _apiCountTimerList.Count;
         if (ApiCallsCounter >= 75)
         {
             Debug.LogError ("Warning: Too many IDnet Api calls in last 5 minutes(over 75),please reduce them.");
@@ -2309,7 +2309,7 @@ public class Idnet : MonoBehaviour
 				_apiCountTimerList.Remove(aTime);
 			}
 		}
-		ApiCallsCounter = (int)_apiCountTimerList.Count;
+		ApiCallsCounter = _apiCountTimerList.Count;
         Debug.LogError("Alert: Too many api calls in last 5 min(over 150),so blocking this Api call.");
     }
 
