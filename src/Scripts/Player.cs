@@ -348,7 +348,7 @@ public class Player : MonoBehaviour {
 
                         if (Physics.Raycast(point_fire.position, Direction, out hit))
                         {
-                            Quaternion randomRotation = Quaternion.FromToRotation(Vector3.up, hit.normal);
+                            Quaternion hitRotation = Quaternion.FromToRotation(Vector3.up, hit.normal);
 
                             Debug.Log("Пустили луч с machine gun");
                             if (hit.distance <= 100)
@@ -360,7 +360,7 @@ public class Player : MonoBehaviour {
                                 Debug.DrawRay(point_fire.position, Direction, Color.green);
                                 if (hit.transform.tag != "Mob")
                                 {
-                                    Transform metalHitss = Instantiate(metalHit, hit.point + (hit.normal * 0.001f), randomRotation) as Transform;
+                                    Transform metalHitss = Instantiate(metalHit, hit.point + (hit.normal * 0.001f), hitRotation) as Transform;
 
                                     metalHitss.parent = hit.transform;
                                 }
@@ -443,7 +443,7 @@ public class Player : MonoBehaviour {
 
                                 if (Physics.Raycast(point_fire.position, Direction, out hit))
                                 {
-                                    Quaternion randomRotation = Quaternion.FromToRotation(Vector3.up, hit.normal);
+                                    Quaternion hitRotation = Quaternion.FromToRotation(Vector3.up, hit.normal);
 
                                     Debug.Log("Пустили луч с Colt_M1911");
                                     if (hit.distance <= 100)
@@ -456,7 +456,7 @@ public class Player : MonoBehaviour {
                                         Debug.DrawRay(fpc.position, Direction, Color.green);
                                         if (hit.transform.tag != "Mob")
                                         {
-                                            Transform metalHitss = Instantiate(metalHit, hit.point + (hit.normal * 0.001f), randomRotation) as Transform;
+                                            Transform metalHitss = Instantiate(metalHit, hit.point + (hit.normal * 0.001f), hitRotation) as Transform;
 
                                             metalHitss.parent = hit.transform;
                                         }
@@ -548,7 +548,7 @@ public class Player : MonoBehaviour {
 
                                     if (Physics.Raycast(place_shoot_shot_gun1.position, Direction, out hit))
                                 {
-                                    Quaternion randomRotation = Quaternion.FromToRotation(Vector3.up, hit.normal);
+                                    Quaternion hitRotation = Quaternion.FromToRotation(Vector3.up, hit.normal);
 
                                     Debug.Log("Пустили луч с Shot_Gun");
                                     if (hit.distance <= 10)
@@ -559,7 +559,7 @@ public class Player : MonoBehaviour {
                                         Debug.DrawRay(place_shoot_shot_gun1.position, Direction, Color.green);
                                         if (hit.transform.tag != "Mob")
                                         {
-                                            Transform metalHitss = Instantiate(metalHit, hit.point + (hit.normal * 0.001f), randomRotation) as Transform;
+                                            Transform metalHitss = Instantiate(metalHit, hit.point + (hit.normal * 0.001f), hitRotation) as Transform;
 
                                             metalHitss.parent = hit.transform;
                                         }
@@ -599,7 +599,7 @@ public class Player : MonoBehaviour {
 
                                 if (Physics.Raycast(place_shoot_shot_gun2.position, Direction_shot_gun2, out hit))
                                 {
-                                    Quaternion randomRotation = Quaternion.FromToRotation(Vector3.up, hit.normal);
+                                    Quaternion hitRotation = Quaternion.FromToRotation(Vector3.up, hit.normal);
 
                                     if (hit.distance <= 10)
                                     {
@@ -609,7 +609,7 @@ public class Player : MonoBehaviour {
                                         Debug.DrawRay(place_shoot_shot_gun2.position, Direction_shot_gun2, Color.green);
                                         if (hit.transform.tag != "Mob")
                                         {
-                                            Transform metalHitss = Instantiate(metalHit, hit.point + (hit.normal * 0.001f), randomRotation) as Transform;
+                                            Transform metalHitss = Instantiate(metalHit, hit.point + (hit.normal * 0.001f), hitRotation) as Transform;
 
                                             metalHitss.parent = hit.transform;
                                         }
@@ -652,7 +652,7 @@ public class Player : MonoBehaviour {
 
                                 if (Physics.Raycast(place_shoot_shot_gun3.position, Direction_shot_gun3, out hit))
                                 {
-                                    Quaternion randomRotation = Quaternion.FromToRotation(Vector3.up, hit.normal);
+                                    Quaternion hitRotation = Quaternion.FromToRotation(Vector3.up, hit.normal);
 
                                     if (hit.distance <= 10)
                                     {
@@ -662,7 +662,7 @@ public class Player : MonoBehaviour {
                                         Debug.DrawRay(place_shoot_shot_gun3.position, Direction_shot_gun3, Color.green);
                                         if (hit.transform.tag != "Mob")
                                         {
-                                            Transform metalHitss = Instantiate(metalHit, hit.point + (hit.normal * 0.001f), randomRotation) as Transform;
+                                            Transform metalHitss = Instantiate(metalHit, hit.point + (hit.normal * 0.001f), hitRotation) as Transform;
 
                                             metalHitss.parent = hit.transform;
                                         }
@@ -704,7 +704,7 @@ public class Player : MonoBehaviour {
 
                                 if (Physics.Raycast(place_shoot_shot_gun4.position, Direction_shot_gun4, out hit))
                                 {
-                                    Quaternion randomRotation = Quaternion.FromToRotation(Vector3.up, hit.normal);
+                                    Quaternion hitRotation = Quaternion.FromToRotation(Vector3.up, hit.normal);
 
                                     if (hit.distance <= 10)
                                     {
@@ -713,7 +713,7 @@ public class Player : MonoBehaviour {
                                         Debug.DrawRay(place_shoot_shot_gun4.position, Direction_shot_gun4, Color.green);
                                         if (hit.transform.tag != "Mob")
                                         {
-                                            Transform metalHitss = Instantiate(metalHit, hit.point + (hit.normal * 0.001f), randomRotation) as Transform;
+                                            Transform metalHitss = Instantiate(metalHit, hit.point + (hit.normal * 0.001f), hitRotation) as Transform;
 
                                             metalHitss.parent = hit.transform;
                                         }

@@ -45,10 +45,10 @@ public class Mob_close_combat : MonoBehaviour
 	{
         if (Created_audio == false)
         {
-            float i = Random.Range(0f, 5f);
-            i -= Time.deltaTime;
+            float rnd = Random.Range(0f, 5f);
+            rnd -= Time.deltaTime;
 
-            if (i <= 0f)
+            if (rnd <= 0f)
             {
                 GetComponent<AudioSource>().clip = sounds[0];
                 GetComponent<AudioSource>().Play();
@@ -87,11 +87,11 @@ public class Mob_close_combat : MonoBehaviour
 
             if(dist < 3)
             {
-                Vector3 lEA0 = transform.localEulerAngles;
+                Vector3 angles = transform.localEulerAngles;
                 
                 transform.LookAt(target.transform.position);
                 
-                transform.localEulerAngles = new Vector3(lEA0.x, transform.localEulerAngles.y, lEA0.z);
+                transform.localEulerAngles = new Vector3(angles.x, transform.localEulerAngles.y, angles.z);
                 
                 if(dist <= 2)
                 {
@@ -204,7 +204,7 @@ public class Mob_close_combat : MonoBehaviour
        
 
            
-              for (byte i = 0; i < part_body.Length; i = (byte)(i +1f))
+              for (byte i = 0; i < part_body.Length; i++)
               {
                   part_body[i].GetComponent<Mob_part_body>().Dead(); 
               }

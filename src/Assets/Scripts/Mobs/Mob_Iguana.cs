@@ -255,13 +255,13 @@ public class Mob_Iguana : MonoBehaviour
                 if (distance < 3.2f)
                 {
                     //Для того чтобы по вертикале мы не наблюдали за игроком делаем уже привязанный vector3
-                    Vector3 veh_x = transform.localEulerAngles;
+                    Vector3 angles = transform.localEulerAngles;
 
                     //Разворачиваем моба в направлении цели
                     transform.LookAt(target.gameObject.transform.position);
 
                     //на оба луча поворачиваем объект!
-                    transform.localEulerAngles = new Vector3(veh_x.x, transform.localEulerAngles.y, veh_x.z);
+                    transform.localEulerAngles = new Vector3(angles.x, transform.localEulerAngles.y, angles.z);
 
 
                     //Расстояние между мобом и целью меньше 3 и моб еще жив!

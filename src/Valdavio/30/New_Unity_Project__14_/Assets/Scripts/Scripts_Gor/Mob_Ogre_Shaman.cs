@@ -213,10 +213,10 @@ public class Mob_Ogre_Shaman : MonoBehaviour {
 
                 if (dist_t_m < 3)
                 {
-                    Vector3 targetDir = transform.localEulerAngles;
+                    Vector3 angles = transform.localEulerAngles;
 
                     transform.LookAt(target.transform.position);
-                    transform.localEulerAngles = (new Vector3(targetDir.x, transform.localEulerAngles.y, targetDir.z));
+                    transform.localEulerAngles = (new Vector3(angles.x, transform.localEulerAngles.y, angles.z));
 
                     if (dist_t_m <= 2 && !Dead)
                     {
