@@ -167,10 +167,10 @@ public partial class IdnetGui : MonoBehaviour
                 
 
             // id.net logo 
-            Event eventTitleButton = Event.current;
-            Rect destIdnetReached = new Rect(BoxRect.x + (BoxRect.width - Gui.CompanyLogo.width - logoOffset), BoxRect.y + (BoxRect.height - Gui.CompanyLogo.height - logoOffset), Gui.CompanyLogo.width, Gui.CompanyLogo.height);
+            Event currentEvent = Event.current;
+            Rect idnetLogoRect = new Rect(BoxRect.x + (BoxRect.width - Gui.CompanyLogo.width - logoOffset), BoxRect.y + (BoxRect.height - Gui.CompanyLogo.height - logoOffset), Gui.CompanyLogo.width, Gui.CompanyLogo.height);
 
-            if (eventTitleButton.type == EventType.MouseDown && destIdnetReached.Contains(eventTitleButton.mousePosition))
+            if (currentEvent.type == EventType.MouseDown && idnetLogoRect.Contains(currentEvent.mousePosition))
             {
                 Application.OpenURL("https://www.id.net");
             }

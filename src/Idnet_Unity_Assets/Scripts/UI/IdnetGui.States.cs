@@ -80,10 +80,10 @@ public partial class IdnetGui : MonoBehaviour
 
             //forgot password
             GUI.enabled = Gui.Interactable;
-            Event eventTitleButton = Event.current;
-            var destPasswordWindowReached = new Rect(ScreenCenter.x + 58, ScreenCenter.y + 60, 80, 15);
+            Event currentEvent = Event.current;
+            var forgotPasswordRect = new Rect(ScreenCenter.x + 58, ScreenCenter.y + 60, 80, 15);
 
-            if (eventTitleButton.type == EventType.MouseDown && destPasswordWindowReached.Contains(eventTitleButton.mousePosition))
+            if (currentEvent.type == EventType.MouseDown && forgotPasswordRect.Contains(currentEvent.mousePosition))
             {
                 Application.OpenURL("https://www.id.net/accounts/password/new");
             }
@@ -453,10 +453,10 @@ public partial class IdnetGui : MonoBehaviour
                 //clickable link to id.net profile                
                 Gui.leaderboardelinkStyle.normal.textColor = Gui.IdnetBlue;
                 Gui.leaderboardelinkStyle.fontSize = 14;
-                Event eventTitleButton = Event.current;
-                Rect destProfileReached = new Rect(ContentRect.x + 62.962963f, ContentRect.y + startat, nameWidth, 18);
+                Event currentEvent = Event.current;
+                Rect profileLinkRect = new Rect(ContentRect.x + 62.962963f, ContentRect.y + startat, nameWidth, 18);
 
-                if (eventTitleButton.type == EventType.MouseDown && destProfileReached.Contains(eventTitleButton.mousePosition))
+                if (currentEvent.type == EventType.MouseDown && profileLinkRect.Contains(currentEvent.mousePosition))
                 {
                     string profileLink = "https://www.id.net/profiles/" + highscores[i].Pid.ToString();
                     Idnet.I.DomInjection(nickName, profileLink);
