@@ -36,6 +36,7 @@ public class Mob_Succubus : MonoBehaviour {
 
 	public Animator anim;
 	NavMeshAgent agent;
+	float rd;
 
 	public float time_fire_w_a = 0.4168f;
 
@@ -45,6 +46,7 @@ public class Mob_Succubus : MonoBehaviour {
 	public float hitEffectTime = 0.5f;  
 
 	void Start () {
+		rd = Random.Range(0f, 5f);
 		// Доступ к объекту не уничтожающийся при перезагрузки сцены
 		go_dont_destroy = GameObject.Find ("Dont_destroy");
 		audio_sound_manager =  GameObject.Find ("Audio_sound_manager").transform;
@@ -63,7 +65,6 @@ public class Mob_Succubus : MonoBehaviour {
 	void Update () {
 		
 		if (Created_audio == false) {
-			var rd = Random.Range(0f, 5f);
 			rd -= Time.deltaTime;
 			if(rd <= 0){
 				GetComponent<AudioSource>().clip = sounds[0];
@@ -156,7 +157,7 @@ public class Mob_Succubus : MonoBehaviour {
 								
 								time = 0.85f;
 								// Делаем звук мечем
-								if(anim.GetComponent<AudioSource>().name != sounds[1].name && is_play_audio_kick == false){
+								if(anim.GetComponent<AudioSource>().clip != sounds[1] && is_play_audio_kick == false){
 									is_play_audio_kick = true;
 									StartCoroutine(Audio_kick());
 								}
@@ -351,6 +352,9 @@ public class Mob_Succubus : MonoBehaviour {
 		}
 		agent.speed = 0;
 		yield return new WaitForSeconds(0.625f);
+		if (Dead) {
+			yield break;
+		}
 		agent.speed = speed_step;
 		if(anim.GetBool("Damage1")){
 			anim.SetBool ("Damage1", false);

@@ -37,6 +37,7 @@ public class Mob_Warrior_Orge : MonoBehaviour {
 
 	public Animator anim;
 	NavMeshAgent agent;
+	float rd;
 
 	public float time_fire_w_a = 0.4168f;
 
@@ -46,6 +47,7 @@ public class Mob_Warrior_Orge : MonoBehaviour {
 	public float hitEffectTime = 0.5f;  
 
 	void Start () {
+		rd = Random.Range(0f, 5f);
 		// Доступ к объекту не уничтожающийся при перезагрузки сцены
 		go_dont_destroy = GameObject.Find ("Dont_destroy");
 		audio_sound_manager =  GameObject.Find ("Audio_sound_manager").transform;
@@ -64,7 +66,6 @@ public class Mob_Warrior_Orge : MonoBehaviour {
 	void Update () {
 		
 		if (Created_audio == false) {
-			var rd = Random.Range(0f, 5f);
 			rd -= Time.deltaTime;
 			if(rd <= 0){
 				if(GetComponent<AudioSource>().clip != sounds[0]){
@@ -163,7 +164,7 @@ public class Mob_Warrior_Orge : MonoBehaviour {
 								
 								time = 0.85f;
 								// Делаем звук мечем
-								if(anim.GetComponent<AudioSource>().name != sounds[1].name && is_play_audio_kick == false){
+								if(anim.GetComponent<AudioSource>().clip != sounds[1] && is_play_audio_kick == false){
 									is_play_audio_kick = true;
 									StartCoroutine(Audio_kick());
 								}
@@ -372,6 +373,9 @@ public class Mob_Warrior_Orge : MonoBehaviour {
 		}
 		agent.speed = 0;
 		yield return new WaitForSeconds(1.25f);
+		if (Dead) {
+			yield break;
+		}
 		agent.speed = speed_step;
 		if(anim.GetBool("Damage")){
 			anim.SetBool ("Damage", false);

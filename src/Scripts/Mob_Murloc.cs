@@ -48,8 +48,10 @@ public class Mob_Murloc : MonoBehaviour {
 
 	public Animator anim;
 	NavMeshAgent agent;
+	float random;
 	// Use this for initialization
 	void Start () {
+		random = UnityEngine.Random.Range (0f, 5f);
 		go_dont_destroy = GameObject.Find("Dont_destroy");
 		audio_sound_manager = GameObject.Find ("Audio_sound_manager").transform;
 		target = GameObject.Find ("Player").transform;
@@ -65,7 +67,6 @@ public class Mob_Murloc : MonoBehaviour {
 		//Обработка подключения аудио
 		if (Created_audio == false) {
 			
-			float random = UnityEngine.Random.Range (0f, 5f);
 			random -= Time.deltaTime;
 
 			if (random <= 0 && ! Dead) {
@@ -155,7 +156,7 @@ public class Mob_Murloc : MonoBehaviour {
 
 							if (time <= 0) {
 								time = 0.85f;
-								if (this.anim.GetComponent<AudioSource> ().name != sounds [1].name && is_play_audio_kick == false) {
+								if (this.anim.GetComponent<AudioSource> ().clip != sounds [1] && is_play_audio_kick == false) {
 									is_play_audio_kick = true;
 									StartCoroutine (Audio_kick ());
 								}
@@ -364,6 +365,9 @@ public class Mob_Murloc : MonoBehaviour {
 		GetComponent<AudioSource> ().Play ();
 
 		yield return new WaitForSeconds (0.625f);
+		if (Dead) {
+			yield break;
+		}
 		agent.speed = speed_step;
 
 		if (anim.GetBool ("Damage1") == true) {

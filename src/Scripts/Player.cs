@@ -619,7 +619,7 @@ public class Player : MonoBehaviour {
                                             int rd = Random.Range(0, BloodHole.Length);
                                             int rd_part = Random.Range(0, partic_blood.Length);
 
-                                            Transform hitts = Instantiate(BloodHole[rd], hit.point - Direction * 0.15f, point_fire.rotation) as Transform;
+                                            Transform hitts = Instantiate(BloodHole[rd], hit.point - Direction_shot_gun2 * 0.15f, point_fire.rotation) as Transform;
                                             Transform hitts_Blood = Instantiate(BloodSplatter[rd], hit.point, point_fire.rotation) as Transform;
                                             hitts.parent = hit.transform;
                                             Transform hitts_particl_blood = Instantiate(partic_blood[rd_part], hit.point, point_fire.rotation) as Transform;
@@ -672,7 +672,7 @@ public class Player : MonoBehaviour {
                                             int rd = Random.Range(0, BloodHole.Length);
                                             int rd_part = Random.Range(0, partic_blood.Length);
 
-                                            Transform hitts = Instantiate(BloodHole[rd], hit.point - Direction * 0.15f, point_fire.rotation) as Transform;
+                                            Transform hitts = Instantiate(BloodHole[rd], hit.point - Direction_shot_gun3 * 0.15f, point_fire.rotation) as Transform;
                                             Transform hitts_Blood = Instantiate(BloodSplatter[rd], hit.point, point_fire.rotation) as Transform;
                                             hitts.parent = hit.transform;
                                             Transform hitts_particl_blood = Instantiate(partic_blood[rd_part], hit.point, point_fire.rotation) as Transform;
@@ -723,7 +723,7 @@ public class Player : MonoBehaviour {
                                             int rd = Random.Range(0, BloodHole.Length);
                                             int rd_part = Random.Range(0, partic_blood.Length);
 
-                                            Transform hitts = Instantiate(BloodHole[rd], hit.point - Direction * 0.15f, point_fire.rotation) as Transform;
+                                            Transform hitts = Instantiate(BloodHole[rd], hit.point - Direction_shot_gun4 * 0.15f, point_fire.rotation) as Transform;
                                             Transform hitts_Blood = Instantiate(BloodSplatter[rd], hit.point, point_fire.rotation) as Transform;
                                             hitts.parent = hit.transform;
                                             Transform hitts_particl_blood = Instantiate(partic_blood[rd_part], hit.point, point_fire.rotation) as Transform;
@@ -1707,7 +1707,7 @@ public class Player : MonoBehaviour {
                     int rd = Random.Range(0, BloodHole.Length);
                     int rd_part = Random.Range(0, partic_blood.Length);
 
-                    Transform hitts = Instantiate(BloodHole[rd], hit.point - Direction * 1f, point_fire.rotation) as Transform;
+                    Transform hitts = Instantiate(BloodHole[rd], hit.point - point_fire.forward * 0.15f, point_fire.rotation) as Transform;
                     hitts.parent = hit.transform;
 
                     Transform hitts_particl_blood = Instantiate(partic_blood[rd_part], hit.point, point_fire.rotation) as Transform;

@@ -65,7 +65,7 @@ namespace UnityEngine
 
         public void AddForce(Vector3 force) { }
 
-        public bool IsSleeping() { return velocity.sqrMagnitude == 0; }
+        public void Sleep() { velocity = Vector3.zero; }
     }
 
     public struct RaycastHit

@@ -55,7 +55,9 @@ public class Mob_Fire_Shot_Gun : MonoBehaviour {
 
 	public Animator anim;
 	 NavMeshAgent agent;
+	 float rnd;
 	void Start () {
+		rnd = Random.Range(0f, 5f);
 		audio_sound_manager = GameObject.Find ("Audio_sound_manager").transform;
 		target = GameObject.Find ("Player").transform;
 
@@ -67,7 +69,6 @@ public class Mob_Fire_Shot_Gun : MonoBehaviour {
 	void Update () {
 		if (!Created_audio) {
 
-			float rnd = Random.Range(0f, 5f);
 			rnd -= Time.deltaTime;
 			if (rnd <= 0) {
 				GetComponent<AudioSource>().clip = sounds[0];
@@ -109,6 +110,7 @@ public class Mob_Fire_Shot_Gun : MonoBehaviour {
 						if (Attack != false) {
 							Attack = false;
 						}
+						attack_walk = false;
 						if (agent.speed != speed_step) {
 							agent.speed = speed_step;
 						}
@@ -173,6 +175,7 @@ public class Mob_Fire_Shot_Gun : MonoBehaviour {
 							}
 
 							if ((hit.transform).name != "Player") {
+								attack_walk = false;
 								if (anim.GetBool ("Walk&Attack") != false) {
 									anim.SetBool ("Walk&Attack", false);
 								}
@@ -192,6 +195,7 @@ public class Mob_Fire_Shot_Gun : MonoBehaviour {
 						if (Attack != true) {
 							Attack = true;
 						}
+						attack_walk = false;
 						if (time_fire_w_a != 0.4168f) {
 							time_fire_w_a = 0.4168f;
 						}
@@ -287,7 +291,7 @@ public class Mob_Fire_Shot_Gun : MonoBehaviour {
 							if (time <= 0) {
 								time = 0.8f;
 							
-								if ( (anim.GetComponent<AudioSource>()).name != (sounds[1]).name & !is_play_audio_kick) {
+								if ( (anim.GetComponent<AudioSource>()).clip != sounds[1] & !is_play_audio_kick) {
 									is_play_audio_kick = true;
 								StartCoroutine(Audio_kick ());
 							}
@@ -501,6 +505,9 @@ public class Mob_Fire_Shot_Gun : MonoBehaviour {
 			}
 
 		yield return new WaitForSeconds (1.458f);
+		if (Dead) {
+			yield break;
+		}
 				if (anim.GetBool ("Damage1")) {
 					anim.SetBool ("Damage1", false);
 				}

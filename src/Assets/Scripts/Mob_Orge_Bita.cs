@@ -35,11 +35,13 @@ public class Mob_Orge_Bita : MonoBehaviour {
     GameObject go_dont_destroy;
     public Animator anim;
     NavMeshAgent agent;
+    float rd;
     public float time_fire_w_a = 0.4168f;
     public float time = 1f;
  public float hitEffectTime= 0.5f;
 
     void Start () {
+        rd = Random.Range(0f, 5f);
         go_dont_destroy = GameObject.Find("Dont_destroy");
         audio_sound_manager = GameObject.Find("Audio_sound_manager").transform;
         target = GameObject.Find("Player").transform;
@@ -52,7 +54,6 @@ public class Mob_Orge_Bita : MonoBehaviour {
     void Update () {
         if (Created_audio == false)
         {
-            float rd = Random.Range(0f, 5f);
             rd -= Time.deltaTime;
             if (rd <= 0 && GetComponent<AudioSource>().clip != sounds[0])
             {  
@@ -185,7 +186,7 @@ public class Mob_Orge_Bita : MonoBehaviour {
                             if(time <= 0)
                             {
                                 time = 0.85f;
-                                if(anim.GetComponent<AudioSource>().name != sounds[1].name && is_play_audio_kick == false)
+                                if(anim.GetComponent<AudioSource>().clip != sounds[1] && is_play_audio_kick == false)
                                 {
                                     is_play_audio_kick = true;
                                     StartCoroutine(Audio_kick());
@@ -410,6 +411,10 @@ public class Mob_Orge_Bita : MonoBehaviour {
         }
         agent.speed = 0;
         yield return new WaitForSeconds(1.25f);
+        if (Dead == true)
+        {
+            yield break;
+        }
         agent.speed = speed_step;
         if (anim.GetBool("Damage") == true)
         {

@@ -31,9 +31,11 @@ public class Mob_close_combat : MonoBehaviour
     public Animator anim;
 
     private NavMeshAgent agent;
+    private float rnd;
 
 	void Start () 
 	{
+        rnd = Random.Range(0f, 5f);
         target = GameObject.Find("Player").transform;
         agent = GetComponent<NavMeshAgent>();
         anim = GetComponent<Animator>();
@@ -45,7 +47,6 @@ public class Mob_close_combat : MonoBehaviour
 	{
         if (Created_audio == false)
         {
-            float rnd = Random.Range(0f, 5f);
             rnd -= Time.deltaTime;
 
             if (rnd <= 0f)
@@ -109,7 +110,7 @@ public class Mob_close_combat : MonoBehaviour
                         {
                             time = 1f;
 
-                            if (anim.GetComponent<AudioSource>().name != sounds[1].name && is_play_audio_kick == false)
+                            if (anim.GetComponent<AudioSource>().clip != sounds[1] && is_play_audio_kick == false)
                             {
                                 is_play_audio_kick = true;
                                 StartCoroutine(Audio_kick());
@@ -207,6 +208,7 @@ public class Mob_close_combat : MonoBehaviour
               for (byte i = 0; i < part_body.Length; i++)
               {
                   part_body[i].GetComponent<Mob_part_body>().Dead(); 
+                  part_body[i].GetComponent<Mob_part_body>().enabled = false;
               }
 
         GetComponent<AudioSource>().enabled = false;     
@@ -260,7 +262,7 @@ public class Mob_close_combat : MonoBehaviour
     {
         hp -= 20;
 
-        if (hp <= 0)
+        if (hp <= 0 && Dead == false)
         { 
             StartCoroutine(Die());
         }
@@ -270,7 +272,7 @@ public class Mob_close_combat : MonoBehaviour
     {
         hp -= 50;
 
-        if (hp <= 0)
+        if (hp <= 0 && Dead == false)
         { 
             StartCoroutine(Die());
         }
@@ -280,7 +282,7 @@ public class Mob_close_combat : MonoBehaviour
     {
         hp -= 25;
 
-        if (hp <= 0)
+        if (hp <= 0 && Dead == false)
         {
             StartCoroutine(Die());
         }
@@ -290,7 +292,7 @@ public class Mob_close_combat : MonoBehaviour
     {
         hp -= 50;
         
-        if (hp <= 0)
+        if (hp <= 0 && Dead == false)
         {
             StartCoroutine(Die());
         }
@@ -301,7 +303,7 @@ public class Mob_close_combat : MonoBehaviour
     {
         hp -= 40;
 
-        if (hp <= 0)
+        if (hp <= 0 && Dead == false)
         { 
             StartCoroutine(Die());
         }
@@ -311,7 +313,7 @@ public class Mob_close_combat : MonoBehaviour
     {
         hp -= 100;
         
-        if (hp <= 0)
+        if (hp <= 0 && Dead == false)
         { 
             StartCoroutine(Die());
         }
@@ -322,7 +324,7 @@ public class Mob_close_combat : MonoBehaviour
     {
         hp -= 20;
         
-        if (hp <= 0)
+        if (hp <= 0 && Dead == false)
         { 
             StartCoroutine(Die());
         }

@@ -308,7 +308,7 @@ public class Mob_part_body : MonoBehaviour
 
         GetComponent<Rigidbody>().isKinematic = true;
 
-        GetComponent<Rigidbody>().IsSleeping();
+        GetComponent<Rigidbody>().Sleep();
         Destroy(GetComponent<Collider>());
 
         Destroy(this);

@@ -76,6 +76,7 @@ public class Mobs_last_level : MonoBehaviour
             if (mobs[i].GetComponent<Animator>().enabled == false)
             {
                 mobs.RemoveAt(i);
+                i--;
             } 
         }
         

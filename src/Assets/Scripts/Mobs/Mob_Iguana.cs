@@ -65,9 +65,11 @@ public class Mob_Iguana : MonoBehaviour
     public Animator anim;
     //NavMeshAgent - отвечает за обновление преследования цели
     NavMeshAgent agent;
+    float time_idle;
 
     void Start()
     {
+        time_idle = Random.Range(0f, 5f);
         go_dont_destroy = GameObject.Find("Dont_destroy");
 
         audio_sound_manager = GameObject.Find("Audio_sound_manager").transform;
@@ -87,7 +89,6 @@ public class Mob_Iguana : MonoBehaviour
         //Запускаем звук idle с перерывом 0/5 секунд
         if (!Created_audio)
         {
-            float time_idle = Random.Range(0f, 5f);
             time_idle -= Time.deltaTime;
             if (time_idle <= 0f)
             {
@@ -296,7 +297,7 @@ public class Mob_Iguana : MonoBehaviour
                             {
                                 time = 0.8f;
 
-                                if (anim.GetComponent<AudioSource>().name != sounds[1].name && !is_play_audio_kick)
+                                if (anim.GetComponent<AudioSource>().clip != sounds[1] && !is_play_audio_kick)
                                 {
                                     is_play_audio_kick = true;
                                     StartCoroutine(Audio_kick());   //Запускаем короутину для проигрывания аудио удара
@@ -604,6 +605,10 @@ public class Mob_Iguana : MonoBehaviour
 
         //Ждать окончание анимации
         yield return new WaitForSeconds(0.625f);
+        if (Dead)
+        {
+            yield break;
+        }
 
         if (anim.GetBool("Damage1"))
         {

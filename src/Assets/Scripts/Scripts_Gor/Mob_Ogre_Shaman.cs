@@ -44,6 +44,7 @@ public class Mob_Ogre_Shaman : MonoBehaviour {
 
     public Animator anim;
     NavMeshAgent agent;
+    float rd_t_a;
 
     public float time_fire_w_a = 0.4168f;
     public float time = 1f;
@@ -51,6 +52,7 @@ public class Mob_Ogre_Shaman : MonoBehaviour {
 
     void Start()
     {
+        rd_t_a = Random.Range(0f, 5f);
         go_dont_destroy = GameObject.Find("Dont_destroy");
 
         audio_sound_manager = GameObject.Find("Audio_sound_manager").transform;
@@ -68,8 +70,6 @@ public class Mob_Ogre_Shaman : MonoBehaviour {
     {
         if (!Created_audio)
         {
-            float rd_t_a = Random.Range(0f, 5f);
-
             rd_t_a -= Time.deltaTime;
             if (rd_t_a <= 0f)
             {
@@ -246,7 +246,7 @@ public class Mob_Ogre_Shaman : MonoBehaviour {
                             {
                                 time = 0.8f;
 
-                                if (anim.GetComponent<AudioSource>().name != sounds[1].name && !is_play_audio_kick)
+                                if (anim.GetComponent<AudioSource>().clip != sounds[1] && !is_play_audio_kick)
                                 {
                                     is_play_audio_kick = true;
 
@@ -541,6 +541,10 @@ public class Mob_Ogre_Shaman : MonoBehaviour {
         agent.speed = 0f;
 
         yield return new WaitForSeconds(0.625f);
+        if (Dead)
+        {
+            yield break;
+        }
 
         if (anim.GetBool("Damage"))
         {

@@ -29,7 +29,7 @@ public class Zad1 : MonoBehaviour {
             {
                 mobs.RemoveAt(a);
             }
-            a++;
+            else a++;
         }
 
         StartCoroutine(Deactiv_anim());

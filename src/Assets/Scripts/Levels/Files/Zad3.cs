@@ -39,7 +39,7 @@ public class Zad3 : MonoBehaviour {
             {
                 mobs.RemoveAt(a);
             }
-            a++;
+            else a++;
         }
 
         StartCoroutine(Deactiv_anim());

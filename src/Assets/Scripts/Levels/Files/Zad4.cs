@@ -36,7 +36,7 @@ public class Zad4 : MonoBehaviour {
             {
                 mobs.RemoveAt(a);
             }
-            a++;
+            else a++;
         }
 
         StartCoroutine(Deactiv_anim());

@@ -273,7 +273,6 @@ public class s_event1 : MonoBehaviour {
         if (Idnet.User.LoggedIn())
         {
             dont_go.GetComponent<Dont_destroy>().Hightscore();
-            dont_go.GetComponent<Dont_destroy>().Hightscore();
             dont_go.GetComponent<Dont_destroy>().Achievements();
         }
     }
