@@ -637,14 +637,13 @@ public partial class IdnetGui : MonoBehaviour
 
 		private void DrawAchievement(PlayerAchievement achievement, Rect bounds)
 		{
-            GUI.skin.label.alignment = TextAnchor.MiddleLeft;
-
             //alpha
             GUI.enabled = achievement.HasUserUnlocked;
 
             //store existing values to restore later
 			int previousFontSize = GUI.skin.label.fontSize;
 			TextAnchor previousLabelAlignment = GUI.skin.label.alignment;
+            GUI.skin.label.alignment = TextAnchor.MiddleLeft;
 
 			GUI.color = new Color (0.1f, 0.1f, 0.1f);
 			GUI.Box (bounds, string.Empty);
