@@ -125,8 +125,9 @@ namespace Host
                 if (!Key(part, out k)) return "unknown key: " + part;
                 keys.Add(k);
             }
+            float seconds = Num(args, 1, 1);
             foreach (KeyCode k in keys) Engine.HeldKeys.Add(k);
-            Wait(Num(args, 1, 1));
+            Wait(seconds);
             foreach (KeyCode k in keys) Engine.HeldKeys.Remove(k);
             Step();
             return "";
