@@ -70,6 +70,7 @@ public class Mob_Ogre_Shaman : MonoBehaviour {
     {
         if (!Created_audio)
         {
+
             rd_t_a -= Time.deltaTime;
             if (rd_t_a <= 0f)
             {
